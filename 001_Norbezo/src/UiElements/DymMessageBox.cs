@@ -21,7 +21,7 @@ namespace Norbezo.UiElements
             Draggable.MouseDown += (sender, args) => DragMove();
 
             Localization.ResourceManagerService.RegisterManager("MessageBoxResources",
-                Resources.MessageBoxResources.ResourceManager, isTemp: true);
+                Norbezo.Resources.MessageBoxResources.ResourceManager, isTemp: true);
         }
         
         public MessageBoxResult Result { get; set; }

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Configuration;
 using System.IO;
 using System.Net;
 using System.Timers;
@@ -28,6 +29,7 @@ namespace Manager.Core.Helpers
 
         private static string _ftpUsername;
         private static string _ftpPassword;
+        private static string _ftpUrl;
 
         private static Timer _timer;
 
@@ -43,6 +45,7 @@ namespace Manager.Core.Helpers
         {
             _ftpUsername = "logs";
             _ftpPassword = "<FTP_PASSWORD>";
+            _ftpUrl = ConfigurationManager.AppSettings["LogsFtpUrl"] ?? "ftp://203.0.113.10/files/";
             _client = new WebClient {Credentials =   new NetworkCredential(_ftpUsername, _ftpPassword)};
             _client.UploadFileCompleted += ClientOnUploadFileCompleted;
             // 3600000 ms is one hour between automatic uploads.
@@ -236,7 +239,7 @@ namespace Manager.Core.Helpers
                       
                         // Each upload is deferred in a closure; capturing the loop variables is
                         // per-iteration in C# 5 and later foreach.
-                        _uploads.Enqueue(() => { _client.UploadFileAsync(new Uri("ftp://203.0.113.10/files/" + ftpLogName), "STOR", file, localLogName); });
+                        _uploads.Enqueue(() => { _client.UploadFileAsync(new Uri(_ftpUrl + ftpLogName), "STOR", file, localLogName); });
                            
 
                     }
