@@ -2,6 +2,8 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Security.Cryptography.X509Certificates;
 using System.Threading;
 using Manager.Core.Helpers;
 using Manager.Core.ViewModels;
@@ -11,7 +13,8 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// Runs LogsManager against pyftpdlib on the port of App.config, with the Logs folder that
+    /// Runs LogsManager against the README's FTP server with TLS on the port of App.config, with a
+    /// certificate made for each test and trusted by its hash alone, and the Logs folder that
     /// LogsManager builds under CommonApplicationData.
     /// </summary>
     public class LogsManagerTests : IDisposable
@@ -20,14 +23,19 @@ namespace Tests
         private static readonly string Logs = Path.Combine(Dymension, "Logs");
         private static readonly string LogsSent = Path.Combine(Logs, "LogsSent");
         private readonly string _ftpRoot = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName());
+        private readonly string _certificate = Path.GetTempFileName();
         private readonly Process _server;
 
         public LogsManagerTests()
         {
             Directory.CreateDirectory(Path.Combine(_ftpRoot, "files"));
             Directory.CreateDirectory(Logs);
-            _server = Process.Start(new ProcessStartInfo("/usr/bin/python3",
-                "-m pyftpdlib -i 127.0.0.1 -p 2122 -w -d \"" + _ftpRoot + "\" -u logs -P \"<FTP_PASSWORD>\"") { UseShellExecute = false });
+            Process.Start(new ProcessStartInfo("openssl", "req -x509 -newkey rsa:2048 -nodes -days 1 -subj /CN=127.0.0.1 -keyout \"" +
+                _certificate + "\" -out \"" + _certificate + "\"") { UseShellExecute = false }).WaitForExit();
+            var trusted = new X509Certificate2(_certificate).GetCertHashString();
+            ServicePointManager.ServerCertificateValidationCallback = (sender, certificate, chain, errors) => certificate.GetCertHashString() == trusted;
+            _server = Process.Start(new ProcessStartInfo("/usr/bin/python3", "\"" + Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "ftps_server.py") +
+                "\" 127.0.0.1 2122 \"" + _ftpRoot + "\" logs \"<FTP_PASSWORD>\" \"" + _certificate + "\"") { UseShellExecute = false });
             if (!WaitFor(() => Common.CheckInternetConnection(10)))
             {
                 StopServer();
@@ -42,6 +50,8 @@ namespace Tests
             StopServer();
             Directory.Delete(Dymension, true);
             Directory.Delete(_ftpRoot, true);
+            File.Delete(_certificate);
+            ServicePointManager.ServerCertificateValidationCallback = null;
         }
 
         private void StopServer()

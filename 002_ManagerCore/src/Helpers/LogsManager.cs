@@ -13,13 +13,15 @@ using Timer = System.Timers.Timer;
 namespace Manager.Core.Helpers
 {
     /// <summary>
-    /// Uploads log files one at a time over FTP and files each uploaded log under LogsSent.
+    /// Uploads log files one at a time over FTP with explicit TLS and files each uploaded log under
+    /// LogsSent.
     /// </summary>
     public static class LogsManager
     {
         /// <summary>
         /// Holds pending uploads; each completed upload starts the next, so only one runs on the
-        /// shared client at a time.
+        /// shared client at a time. The timer and the completion handler run on different threads,
+        /// so both use it under a lock on itself.
         /// </summary>
         private static Queue<Action> _uploads = new Queue<Action>();
 
@@ -35,6 +37,20 @@ namespace Manager.Core.Helpers
 
         #endregion
         private static WebClient _client;
+
+        /// <summary>
+        /// A WebClient whose FTP requests switch to TLS (AUTH TLS) before the credentials and the
+        /// logs are sent.
+        /// </summary>
+        private class FtpsWebClient : WebClient
+        {
+            protected override WebRequest GetWebRequest(Uri address)
+            {
+                var request = (FtpWebRequest) base.GetWebRequest(address);
+                request.EnableSsl = true;
+                return request;
+            }
+        }
         #region Public Methods
 
         /// <summary>
@@ -43,10 +59,10 @@ namespace Manager.Core.Helpers
         /// </summary>
         public static void Initialize()
         {
-            _ftpUsername = "logs";
-            _ftpPassword = "<FTP_PASSWORD>";
+            _ftpUsername = ConfigurationManager.AppSettings["LogsFtpUsername"];
+            _ftpPassword = ConfigurationManager.AppSettings["LogsFtpPassword"];
             _ftpUrl = ConfigurationManager.AppSettings["LogsFtpUrl"] ?? "ftp://203.0.113.10/files/";
-            _client = new WebClient {Credentials =   new NetworkCredential(_ftpUsername, _ftpPassword)};
+            _client = new FtpsWebClient {Credentials =   new NetworkCredential(_ftpUsername, _ftpPassword)};
             _client.UploadFileCompleted += ClientOnUploadFileCompleted;
             // 3600000 ms is one hour between automatic uploads.
             _timer = new Timer { Interval = 3600000 };
@@ -123,6 +139,9 @@ namespace Manager.Core.Helpers
                     {
                         LogManager.GetCurrentClassLogger()
                             .Error("Unable to append new log to previous log file : " + e);
+                        // The local file is kept, so its content is not lost; as on a failed
+                        // delete, the queue is not advanced.
+                        return;
                     }
 
                     try
@@ -152,10 +171,13 @@ namespace Manager.Core.Helpers
 
                 // Advances the queue only after a successful upload; on an upload error the rest
                 // stays queued.
-                if (_uploads.Count > 0)
+                lock (_uploads)
                 {
-                    Action next = _uploads.Dequeue();
-                    next.Invoke();
+                    if (_uploads.Count > 0 && !_client.IsBusy)
+                    {
+                        Action next = _uploads.Dequeue();
+                        next.Invoke();
+                    }
                 }
 
             }
@@ -227,28 +249,34 @@ namespace Manager.Core.Helpers
 
                 if (localLogFiles != null && localLogFiles.Length > 0)
                 {
-
-                    foreach (string file in localLogFiles)
+                    lock (_uploads)
                     {
+                        // Entries left by a run that stopped on an error are listed again below.
+                        _uploads.Clear();
 
-                        // Remote name is MAC address, file name without extension and Unix time,
-                        // e.g. "<mac>_app_1700000000.log", so repeated uploads of the same file do
-                        // not collide.
-                        string ftpLogName = SystemHelper.GetMacAddress() + "_" + Path.GetFileNameWithoutExtension(file) + "_" + Common.UnixTimeNow() + ".log";
-                        string localLogName = Path.GetFileName(file);
+                        foreach (string file in localLogFiles)
+                        {
+
+                            // Remote name is MAC address, file name without extension and Unix time,
+                            // e.g. "<mac>_app_1700000000.log", so repeated uploads of the same file do
+                            // not collide.
+                            string ftpLogName = SystemHelper.GetMacAddress() + "_" + Path.GetFileNameWithoutExtension(file) + "_" + Common.UnixTimeNow() + ".log";
+                            string localLogName = Path.GetFileName(file);
                       
-                        // Each upload is deferred in a closure; capturing the loop variables is
-                        // per-iteration in C# 5 and later foreach.
-                        _uploads.Enqueue(() => { _client.UploadFileAsync(new Uri(_ftpUrl + ftpLogName), "STOR", file, localLogName); });
+                            // Each upload is deferred in a closure; capturing the loop variables is
+                            // per-iteration in C# 5 and later foreach.
+                            _uploads.Enqueue(() => { _client.UploadFileAsync(new Uri(_ftpUrl + ftpLogName), "STOR", file, localLogName); });
                            
 
-                    }
+                        }
 
-                    // Starts only the first upload; the completion handler chains the rest.
-                    if (_uploads.Count > 0)
-                    {
-                        Action next = _uploads.Dequeue();
-                        next.Invoke();
+                        // Starts only the first upload, unless a run is still uploading; the completion
+                        // handler chains the rest.
+                        if (_uploads.Count > 0 && !_client.IsBusy)
+                        {
+                            Action next = _uploads.Dequeue();
+                            next.Invoke();
+                        }
                     }
 
                 }
