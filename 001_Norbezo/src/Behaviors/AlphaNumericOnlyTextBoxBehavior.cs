@@ -31,13 +31,14 @@ namespace Norbezo.Behaviors
             if (tb.InputScope == null)
             {
                 var scope = new InputScope();
-                scope.Names.Add(new InputScopeName(InputScopeNameValue.Number));
+                scope.Names.Add(new InputScopeName(InputScopeNameValue.AlphanumericHalfWidth));
                 tb.InputScope = scope;
             }
         }
 
         private void TbOnTextChanged(object sender, TextChangedEventArgs e)
         {
+            if (!this.IsEnabled) return;
             TextBox tb = AssociatedObject;
 
             if ( tb == null)

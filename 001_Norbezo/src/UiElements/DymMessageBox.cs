@@ -17,8 +17,8 @@ namespace Norbezo.UiElements
             InitializeComponent();
 
             // The window has no system chrome, so the coloured title strip is the only place the
-            // user can drag it from.
-            Draggable.MouseDown += (sender, args) => DragMove();
+            // user can drag it from. DragMove needs the left button down.
+            Draggable.MouseLeftButtonDown += (sender, args) => DragMove();
 
             Localization.ResourceManagerService.RegisterManager("MessageBoxResources",
                 Norbezo.Resources.MessageBoxResources.ResourceManager, isTemp: true);
@@ -52,14 +52,15 @@ namespace Norbezo.UiElements
         /// </summary>
         public static MessageBoxResult Show(string message, string title, string details, MessageBoxButton buttonOption)
         {
-            _messageBox = new DymMessageBox();
+            // A box shown while this one is open replaces _messageBox, so this call keeps its own.
+            var messageBox = _messageBox = new DymMessageBox();
 
-            var viewModel = new DymMessageBoxViewModel(_messageBox, title, message, details, buttonOption);
-            _messageBox.DataContext = viewModel;
-            _messageBox.ShowDialog();
+            var viewModel = new DymMessageBoxViewModel(messageBox, title, message, details, buttonOption);
+            messageBox.DataContext = viewModel;
+            messageBox.ShowDialog();
 
             // Stays at the default None if the window is closed by any route other than a command.
-            return _messageBox.Result;
+            return messageBox.Result;
         }
     }
 }

@@ -30,23 +30,32 @@ namespace Norbezo.Converters.Images
             {
                 return null;
             }
-            BitmapImage res = new BitmapImage();
-            using (FileStream stream = new FileStream(value as string, FileMode.Open, FileAccess.Read))
+            // A locked file or data that is not an image yields no image, as in the thumbnail
+            // converter, instead of an exception in the binding.
+            try
             {
-                stream.Position = 0;
-                res.BeginInit();
-                // Only the width is set, so the height scales with the aspect ratio. A 3840x2160
-                // file decodes to 1920x1080.
-                res.DecodePixelWidth = 1920;
-                // OnLoad decodes everything before EndInit returns. The stream is closed when the
-                // using block ends, so decoding must finish first.
-                res.CacheOption = BitmapCacheOption.OnLoad;
-                res.StreamSource = stream;
-                res.EndInit();
-                stream.Close();
+                BitmapImage res = new BitmapImage();
+                using (FileStream stream = new FileStream(value as string, FileMode.Open, FileAccess.Read))
+                {
+                    stream.Position = 0;
+                    res.BeginInit();
+                    // Only the width is set, so the height scales with the aspect ratio. A 3840x2160
+                    // file decodes to 1920x1080.
+                    res.DecodePixelWidth = 1920;
+                    // OnLoad decodes everything before EndInit returns. The stream is closed when the
+                    // using block ends, so decoding must finish first.
+                    res.CacheOption = BitmapCacheOption.OnLoad;
+                    res.StreamSource = stream;
+                    res.EndInit();
+                    stream.Close();
+                }
+                res.Freeze();
+                return res;
             }
-            res.Freeze();
-            return res;
+            catch (Exception)
+            {
+                return null;
+            }
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

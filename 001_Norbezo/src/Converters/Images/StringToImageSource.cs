@@ -30,13 +30,23 @@ namespace Norbezo.Converters.Images
             {
                 return null;
             }
-            BitmapImage res = new BitmapImage();
-            res.BeginInit();
-            // The Uri constructor accepts only an absolute path and throws on a relative one.
-            res.UriSource = new Uri(value as string);
-            res.CacheOption = BitmapCacheOption.OnLoad;
-            res.EndInit();
-            return res;
+            // A locked file or data that is not an image yields no image instead of an exception
+            // in the binding.
+            try
+            {
+                BitmapImage res = new BitmapImage();
+                res.BeginInit();
+                // The Uri constructor accepts only an absolute path, so a relative one is made full
+                // against the current directory, where File.Exists found it.
+                res.UriSource = new Uri(Path.GetFullPath(value as string));
+                res.CacheOption = BitmapCacheOption.OnLoad;
+                res.EndInit();
+                return res;
+            }
+            catch (Exception)
+            {
+                return null;
+            }
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

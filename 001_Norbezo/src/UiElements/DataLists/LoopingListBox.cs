@@ -229,8 +229,12 @@ namespace Norbezo.UiElements.DataLists
 
 			// Under 10 px of movement counts as a tap: the item under the touch point is selected.
 			if (Math.Abs(_deltaX) < 10) {
-				var hit = InputHitTest(e.ManipulationOrigin) as DependencyObject;
-				foreach (object item in ItemsSource) {
+				// The origin is in the manipulation container's coordinates, set to the parent when the
+				// manipulation started; the hit test takes this list's own.
+				var origin = (e.ManipulationContainer as UIElement)?.TranslatePoint(e.ManipulationOrigin, this) ?? e.ManipulationOrigin;
+				var hit = InputHitTest(origin) as DependencyObject;
+				// Items holds the items whether they come from ItemsSource or were added directly.
+				foreach (object item in Items) {
 					var container = ItemContainerGenerator.ContainerFromItem(item);
 					if ((hit != null) && (Equals(UI.GetChildOfType(container, hit.GetType()), hit))) {
 						SelectedItem = item;
@@ -252,9 +256,9 @@ namespace Norbezo.UiElements.DataLists
 					chosenIndex = (int)Math.Round(realOffset - 0.5);
 				}
 
-				// Negative indices are wrapped: with 5 items, -2 becomes 3.
+				// Negative indices are wrapped: with 5 items, -2 becomes 3; an empty list counts as one.
 				while (chosenIndex < 0) {
-					chosenIndex += LoopPanel.Children.Count;
+					chosenIndex += Math.Max(LoopPanel.Children.Count, 1);
 				}
 
 				chosenIndex %= Math.Max(LoopPanel.Children.Count, 1);
@@ -299,8 +303,8 @@ namespace Norbezo.UiElements.DataLists
 				SelectedIndex = index;
 			}
 
-			// A very long distance is not animated; the offset jumps straight to the target.
-			if (dist > (LoopPanel.Children.Count * 2)) {
+			// A very long distance either way is not animated; the offset jumps straight to the target.
+			if (Math.Abs(dist) > (LoopPanel.Children.Count * 2)) {
 				_isManipulating = false;
 				if (LoopPanel != null) {
 					LoopPanel.Offset = OriginOffset + index;

@@ -46,6 +46,11 @@ namespace Norbezo.UiElements.Loaders
             _timer.Tick += TimerOnTick;
             _timer.Interval = new TimeSpan(0, 0, 0, 0, 33);
             _timer.Start();
+
+            // A running DispatcherTimer keeps the control alive, so it stops while the spinner is
+            // out of the visual tree and starts again when it is loaded back.
+            Loaded += (sender, args) => _timer.Start();
+            Unloaded += (sender, args) => _timer.Stop();
         }
 
         #endregion
